@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; only its presence on an object matters.
+/// </summary>
+public class CheckpointCountdownTimer : MonoBehaviour
+{
+}
