@@ -474,7 +474,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 										TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
 				summaryFailedTargetTime.text = TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00")+":"+
 										TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
-				summaryFailedLevel.text = "MISSION "+(SingletonBehaviour<GameManager>.instance.currentLevel + 1);
+				summaryFailedLevel.text = "MISSION "+SingletonBehaviour<GameManager>.instance.currentLevel;
 				panelSummaryFailed.SetActive(true);
 				AnimatePanel(panelSummaryFailed);
 				SingletonBehaviour<AdsManager>.instance.ShowAd(AdsManager.AdPlacement.GameOver);

@@ -16,6 +16,8 @@ public class ShopButtons : MonoBehaviour
 		
 		if (pressed)
 		{
+			MobileNativeDialog dialog = new MobileNativeDialog(PluginsConfiguration.shopProductsTitle[product], PluginsConfiguration.shopProductsDescription[product]);
+			dialog.OnComplete += OnDialogClose;
 		}
 	}
 	
