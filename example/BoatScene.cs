@@ -164,6 +164,7 @@ public class BoatScene
 			GameObject segment = Add("Ice segment", ice.transform, new Vector3(i * 2f, 0f, 0f));
 			segment.layer = 26;
 			segment.AddComponent<MeshRenderer>();
+			segment.AddComponent<IceSegment>();
 		}
 		ice.AddComponent<IceModule>();
 		Add("Buoy", level.transform, new Vector3(10f, 0f, 20f)).AddComponent<Bobbing>();
