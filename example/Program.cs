@@ -84,11 +84,12 @@ public static class Program
 		}
 	}
 
-	// Prints the open panels and dialog whenever they change.
+	// Prints the open panels and dialog, and a request to quit, whenever they change.
 	static void Report()
 	{
 		MobileNativeDialog dialog = MobileNativeDialog.current;
-		string now = "[panels: " + Panels() + "]" + (dialog == null ? "" : " [dialog: " + dialog.title + " - " + dialog.message + "]");
+		string now = "[panels: " + Panels() + "]" + (dialog == null ? "" : " [dialog: " + dialog.title + " - " + dialog.message + "]")
+			+ (Application.quitRequested ? " [quit asked]" : "");
 		if(now != shown)
 			Console.WriteLine(now);
 		shown = now;

@@ -159,7 +159,7 @@ namespace UnityEngine
 			return all.Count > 0 ? all[0] : null;
 		}
 
-		public List<T> GetComponentsInChildren<T>(List<T> found = null) where T : Object
+		internal List<T> GetComponentsInChildren<T>(List<T> found = null) where T : Object
 		{
 			found = found ?? new List<T>();
 			foreach(Component c in components)
