@@ -70,6 +70,8 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) {} }
+
 	public class RequireComponent : Attribute { public RequireComponent(Type type) {} }
 	public class ExecuteInEditMode : Attribute {}
 	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) {} }

@@ -33,17 +33,25 @@ namespace UnityEngine
 			{
 				foreach(Transform child in go.transform.children.ToArray())
 					DestroyImmediate(child.gameObject);
-				foreach(Component c in go.components)
-					c.destroyed = true;
+				foreach(Component c in go.components.ToArray())
+					Release(c);
 				go.transform.parent = null;
 				go.destroyed = true;
 				EngineLoop.objects.Remove(go);
 			}
 			else if(obj is Component c)
 			{
-				c.destroyed = true;
 				c.gameObject.components.Remove(c);
+				Release(c);
 			}
+		}
+
+		// A behaviour that woke gets OnDestroy before it is gone.
+		static void Release(Component c)
+		{
+			if(c is MonoBehaviour b && b.awoken)
+				EngineLoop.Call(b, "OnDestroy");
+			c.destroyed = true;
 		}
 
 		public static void DontDestroyOnLoad(Object obj) {}
@@ -189,7 +197,14 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		public GameObject gameObject { get; internal set; }
+		GameObject owner;
+
+		// A destroyed component's object can no longer be reached, as in Unity.
+		public GameObject gameObject
+		{
+			get { if(destroyed) throw new MissingReferenceException("The " + GetType().Name + " has been destroyed"); return owner; }
+			internal set { owner = value; }
+		}
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
