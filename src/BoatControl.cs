@@ -43,7 +43,7 @@ public class BoatControl : BaseVehicle {
 	/// </summary>
 	void Start () {
         if (rigidbody) {
-            Destroy(rigidbody);
+            DestroyImmediate(rigidbody);
         }
         gameObject.AddComponent<Rigidbody>();
         rigidbody.mass = mass;

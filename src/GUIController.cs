@@ -151,7 +151,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 	
 	delegate void VoidDelegate();
 	
-	VoidDelegate backAction;
+	VoidDelegate backAction, backBeforeShop, backBeforeSettings;
 	void Back()
 	{
 		if(backAction != null)
@@ -212,6 +212,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		DisableAll();
 		panelShop.SetActive(true);
 		AnimatePanel(panelShop);
+		backBeforeShop = backAction;
 		backAction = new VoidDelegate(LeaveShop);
 	}
 	
@@ -220,6 +221,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		panelShop.SetActive(false);
 		currentMenu.SetActive(true);
 		AnimatePanel(currentMenu);
+		backAction = backBeforeShop;
 	}
 	
 	public void EnterSettings()
@@ -227,6 +229,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		DisableAll();
 		panelSettings.SetActive(true);
 		AnimatePanel(panelSettings);
+		backBeforeSettings = backAction;
 		backAction = new VoidDelegate(LeaveSettings);
 	}
 	
@@ -235,6 +238,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		DisableAll();
 		currentMenu.SetActive(true);
 		AnimatePanel(currentMenu);
+		backAction = backBeforeSettings;
 	}
 	
 	public void EnterLevels()

@@ -13,16 +13,18 @@ public static class GnatMisc
     /// never ends.
     /// </summary>
     public static int NextExcluding(this System.Random rand, int maxValue, int excluding) {
-      int result = random.Next(maxValue);
+      int result = rand.Next(maxValue);
       while (result == excluding)
-        result = random.Next(maxValue);
+        result = rand.Next(maxValue);
       return result;
     }
 
     public static int NextExcluding(this System.Random rand, int maxValue, IEnumerable<int> excluding) {
-      int result = random.Next(maxValue - excluding.Count());
-      while (excluding.Contains(result))
-        result++;
+      int result = rand.Next(maxValue - excluding.Count());
+      // The draw counts allowed values only: each excluded value at or below it moves it up one.
+      foreach (int excluded in excluding.OrderBy(e => e))
+        if (excluded <= result)
+          result++;
       return result;
     }
 

@@ -15,6 +15,11 @@ public class IceModule:MonoBehaviour
 		GameManager.OnGameStart += OnGameStart;
 	}
 	
+	private void OnDestroy()
+	{
+		GameManager.OnGameStart -= OnGameStart;
+	}
+	
 	private void OnGameEnd(bool obj)
 	{
 		GameManager.OnGameStart -= OnGameStart;

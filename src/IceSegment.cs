@@ -27,6 +27,11 @@ public class IceSegment:MonoBehaviour
 		gameObject.collider.enabled = true;
 	}
 	
+	private void OnDestroy()
+	{
+		GameManager.OnGameStart -= OnGameStart;
+	}
+	
 	private void OnGameStart()
 	{
 		turnUnDead();

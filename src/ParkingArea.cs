@@ -25,6 +25,11 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 		_instance = this;
 	}
 
+	void OnDestroy()
+	{
+		GameManager.OnGameStart -= OnGameStart;
+	}
+
 	void OnGameStart()
 	{
 		foreach(Transform checkpoint in checkpoints)

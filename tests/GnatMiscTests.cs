@@ -37,5 +37,7 @@ public class GnatMiscTests
 			Assert.NotEqual(3, GnatMisc.random.NextExcluding(5, 3));
 			Assert.DoesNotContain(GnatMisc.random.NextExcluding(5, new[] { 1, 3 }), new[] { 1, 3 });
 		}
+		System.Random seeded = new System.Random(7);
+		Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, 60).Select(i => seeded.NextExcluding(5, new[] { 0, 1 })).Distinct().OrderBy(i => i));
 	}
 }

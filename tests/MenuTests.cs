@@ -19,10 +19,15 @@ public class MenuTests : SceneTest
 		gui.EnterSettings();
 		Assert.Equal(new[] { "Settings" }, Panels());
 		gui.LeaveSettings();
+		Escape();
+		Assert.Equal(new[] { "Choose ride" }, Panels());
+		gui.EnterChooseMode();
 		gui.EnterShop();
 		Assert.Equal(new[] { "Shop" }, Panels());
 		gui.LeaveShop();
 		Assert.Equal(new[] { "Choose mode" }, Panels());
+		Escape();
+		Assert.Equal(new[] { "Choose ride" }, Panels());
 		gui.EnterLevels();
 		Assert.False(Info(1).Find("Lock").gameObject.activeSelf);
 		Assert.True(Info(2).Find("Lock").gameObject.activeSelf);

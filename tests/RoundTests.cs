@@ -236,6 +236,9 @@ public class RoundTests : SceneTest
 		gui.Retry();
 		Assert.True(segment.GetComponent<MeshRenderer>().enabled);
 		Assert.Equal(new Vector3(18f, 0f, 30f), segment.position);
+		// Ice that is gone, as after a new scene, no longer answers a round's start.
+		Object.Destroy(ice.gameObject);
+		gui.Retry();
 	}
 
 	[Fact]
