@@ -35,7 +35,7 @@ public class IceDestroyer:MonoBehaviour
 		ResetToughnessBar(0.75f);
 	}
 	
-	private void OnGameEnd(bool obj)
+	private void OnGameEnd(bool win)
 	{
 		// Unsubscribes so this object's handlers do not fire in later rounds.
 		GameManager.OnGameStart -= OnGameStart;

@@ -20,7 +20,7 @@ public class IceModule:MonoBehaviour
 		GameManager.OnGameStart -= OnGameStart;
 	}
 	
-	private void OnGameEnd(bool obj)
+	private void OnGameEnd(bool win)
 	{
 		GameManager.OnGameStart -= OnGameStart;
 	}

@@ -81,13 +81,13 @@ public class VehicleManager:SingletonBehaviour<VehicleManager>
         {
             // Without a PlaneLevelSetup on the level, fuel, throttle and parking type keep their
             // previous values.
-            PlaneLevelSetup levelCameraSettings = GameManager.instance.gameLevels[GameManager.instance.currentLevel].GetComponent<PlaneLevelSetup>();
-            if(levelCameraSettings != null)
+            PlaneLevelSetup levelSetup = GameManager.instance.gameLevels[GameManager.instance.currentLevel].GetComponent<PlaneLevelSetup>();
+            if(levelSetup != null)
             {
                 PlaneControl plane = currentVehicle.GetComponent<PlaneControl>();
-                plane.fuelTime = levelCameraSettings.fuelTime;
-                plane.SetStartThrotle(levelCameraSettings.planeStarThrotle);
-                ParkingArea.instance.parkingAreaType = levelCameraSettings.parkingAreaType;
+                plane.fuelTime = levelSetup.fuelTime;
+                plane.SetStartThrotle(levelSetup.planeStarThrotle);
+                ParkingArea.instance.parkingAreaType = levelSetup.parkingAreaType;
             }
             else
             {
@@ -150,10 +150,10 @@ public class VehicleManager:SingletonBehaviour<VehicleManager>
         if(vehicleType == VehicleManager.VehicleTypes.choppers)
         {
             ChopperCamera chopCam = newVehicle.GetComponent<ChopperCamera>();
-            ChopperLevelSetup levelCameraSettings = GameManager.instance.gameLevels[GameManager.instance.currentLevel].GetComponent<ChopperLevelSetup>();
-            if(levelCameraSettings != null)
+            ChopperLevelSetup levelSetup = GameManager.instance.gameLevels[GameManager.instance.currentLevel].GetComponent<ChopperLevelSetup>();
+            if(levelSetup != null)
             {
-                ParkingArea.instance.parkingAreaType = levelCameraSettings.parkingAreaType;
+                ParkingArea.instance.parkingAreaType = levelSetup.parkingAreaType;
             }
             if(chopCam != null)
             {
