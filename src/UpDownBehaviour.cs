@@ -18,7 +18,7 @@ public class UpDownBehaviour : MonoBehaviour {
         if (angle > 360)
             angle -= 360;
 
-        float y = posY + height * Mathf.Sin(angle * Mathf.PI / 180.0f);
+        float y = posY + height * Mathf.Sin(angle * Mathf.Deg2Rad);
         transform.position = new Vector3(transform.position.x, y, transform.position.z);
     }
 }
