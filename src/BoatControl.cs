@@ -69,7 +69,7 @@ public class BoatControl : BaseVehicle {
         }
 
         motor = Mathf.Clamp(SingletonBehaviour<TouchSteering>.instance.gasValue, -1, 1) - Mathf.Clamp(SingletonBehaviour<TouchSteering>.instance.breakValue, -1, 1);
-		// This condition is true for every value, so steering input is always read.
+		// False only with the motor off at a speed of exactly 3, so steering input is nearly always read.
 		if (motor != 0f || speed > 3f || speed < 3f) {
 			steer = Mathf.Clamp(SingletonBehaviour<TouchSteering>.instance.steerValue, -1, 1);
 		}
@@ -81,20 +81,20 @@ public class BoatControl : BaseVehicle {
 		float f = Mathf.Clamp01((-offset + 0.5f * size.y) / size.y);
 		// Buoyancy acts at the lower side of a tilted hull, which pushes the boat back toward
 		// level.
-		Vector3 waterDragArm = transform.TransformPoint(-new Vector3(
+		Vector3 buoyancyArm = transform.TransformPoint(-new Vector3(
             transform.right.y * size.x * 0.5f,
             0,
             transform.forward.y * size.z * 0.5f
             ));
         // The buoyancy point sways with the same three sine waves the water uses, so the boat
         // rocks in step with it.
-        waterDragArm.x += waterSurface.waveXMotion1 * Mathf.Sin(waterSurface.waveFreq1 * Time.time)
+        buoyancyArm.x += waterSurface.waveXMotion1 * Mathf.Sin(waterSurface.waveFreq1 * Time.time)
             + waterSurface.waveXMotion2 * Mathf.Sin(waterSurface.waveFreq2 * Time.time) + waterSurface.waveXMotion3 * Mathf.Sin(waterSurface.waveFreq3 * Time.time);
-        waterDragArm.z += waterSurface.waveYMotion1 * Mathf.Sin(waterSurface.waveFreq1 * Time.time)
+        buoyancyArm.z += waterSurface.waveYMotion1 * Mathf.Sin(waterSurface.waveFreq1 * Time.time)
             + waterSurface.waveYMotion2 * Mathf.Sin(waterSurface.waveFreq2 * Time.time) + waterSurface.waveYMotion3 * Mathf.Sin(waterSurface.waveFreq3 * Time.time);
         // Upward force equals volume times submerged fraction times gravity, in the spirit of
         // Archimedes.
-        rigidbody.AddForceAtPosition(-volume * f * Physics.gravity, waterDragArm);
+        rigidbody.AddForceAtPosition(-volume * f * Physics.gravity, buoyancyArm);
 		Vector3 engine = Vector3.zero;
         if (propellerPosition != null) {
             engine = propellerPosition.localPosition;
